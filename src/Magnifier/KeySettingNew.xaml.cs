@@ -1,5 +1,5 @@
 using WpfApp1;
-using WpfApp1.Win32Api;
+using static WpfApp1.Win32Api;
 using System;
 using System.Windows;
 using System.Windows.Controls;

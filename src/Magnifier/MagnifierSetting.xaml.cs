@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using WpfApp1.Win32Api;
+using static WpfApp1.Win32Api;
 
 namespace Magnifier
 {

@@ -257,46 +257,6 @@ namespace Magnifier
         }
     }
 
-    // 聚光灯工具类型
-    public class RSToolSportLight : RSToolBase
-    {
-        public override void MoveTool(int x, int y)
-        {
-            // Uses the colour from SetBackgroundColor, which through InitTool is black at the
-            // caller's alpha.
-            Color borderColor = Color.FromArgb(m_LightStateTransparent, m_LightStateRed, m_LightStateGreen, m_LightStateBlue);
-            m_BackgroundBrush = new System.Windows.Media.SolidColorBrush(borderColor);
-        }
-
-        public override Brush GetBorderBrush()
-        {
-            return m_BorderBrush;
-        }
-
-        public override Brush GetMainBrush()
-        {
-            return m_BackgroundBrush;
-        }
-
-        public override System.Windows.Media.PathGeometry GetDrawPath()
-        {
-            return m_path;
-        }
-
-        public override void InitTool()
-        {
-            m_BorderBrush = new System.Windows.Media.SolidColorBrush(
-                SettingData.LaserPenColor);
-
-            m_RectMain = new System.Windows.Rect(m_ox, m_oy, m_srcw, m_srch);
-        }
-
-        public override void SetBorderShowBrush(Brush brush)
-        {
-            m_BorderBrush = brush;
-        }
-    }
-
     // 放大镜工具类型
     class RSToolMagnifier : RSToolBase
     {

@@ -34,8 +34,6 @@ namespace Magnifier
         private NotifyIcon notifyIcon; //任务栏图标
         public MagnifierShow MagnifierShowdlg; //放大镜显示类
 
-        public BtnToolBar dlgbar;//按钮托盘条
-
         private int hHook; //鼠标钩子句柄
         private int hKeyBoardHook;
         private Win32Api.HookProc MouseHookDelegate;   //鼠标钩子处理
@@ -1529,6 +1527,7 @@ namespace Magnifier
             Border_Show.CornerRadius = new CornerRadius(5, 5, 5, 5);
             // The resize handles are 20 units wide.
             resizer = new ControlResizer(Border_Show, new Thickness(20), 1d);//可以改变border的大小
+            resizer.Resize += resizer_Resize;
             if (Border_Show.Height > Border_Show.Width)
             {
                 Border_Show.Width = Border_Show.Height;

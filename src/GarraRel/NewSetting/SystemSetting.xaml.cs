@@ -491,7 +491,7 @@ namespace GarraRel.NewSetting
             // SwitchNewKeyFunction.
             Magnifier.SettingData.Key4C = (WpfApp1.Win32Api.SwitchNewKeyFunction)this.cbbKey4Click.SelectedIndex;
             this.LoadSettingCaption();
-            Magnifier.RenmeTorXmlClass.RSXmlWrite();
+            Magnifier.RSToolXmlClass.RSXmlWrite();
         }
 
         /// <summary>
@@ -525,7 +525,7 @@ namespace GarraRel.NewSetting
                 }
 
                 LoadSettingCaption();
-                Magnifier.RenmeTorXmlClass.RSXmlWrite();
+                Magnifier.RSToolXmlClass.RSXmlWrite();
             }
         }
 
@@ -588,7 +588,7 @@ namespace GarraRel.NewSetting
                 Magnifier.SettingData.indexPenColor2 = (int)lColorEllipse.Tag;
             }
 
-            Magnifier.RenmeTorXmlClass.RSXmlWrite();
+            Magnifier.RSToolXmlClass.RSXmlWrite();
         }
 
         /// <summary>
@@ -670,7 +670,7 @@ namespace GarraRel.NewSetting
             this.SetPenWidthBtn(lBtn);
 
             Magnifier.SettingData.indexPenThickness = (int)lBtn.Tag;
-            Magnifier.RenmeTorXmlClass.RSXmlWrite();
+            Magnifier.RSToolXmlClass.RSXmlWrite();
         }
 
         /// <summary>
@@ -728,7 +728,7 @@ namespace GarraRel.NewSetting
                 // Read back from the brush so the stored colour is exactly the one previewed.
                 Magnifier.SettingData.MagnifierColor = ((SolidColorBrush)this.MagnifierDes.Stroke).Color;
                 Magnifier.SettingData.MagnifierColorValue = (int)e.NewValue;
-                Magnifier.RenmeTorXmlClass.RSXmlWrite();
+                Magnifier.RSToolXmlClass.RSXmlWrite();
             }
         }
 
@@ -743,7 +743,7 @@ namespace GarraRel.NewSetting
 
                 // Stored rounded to a whole number, while the preview uses the unrounded value.
                 Magnifier.SettingData.MagnifierSizeScale = (int)(Math.Round(e.NewValue));
-                Magnifier.RenmeTorXmlClass.RSXmlWrite();
+                Magnifier.RSToolXmlClass.RSXmlWrite();
         }
         }
 
@@ -756,7 +756,7 @@ namespace GarraRel.NewSetting
 
                 Magnifier.SettingData.LaserPenColor = ((SolidColorBrush)this.LaserDes.Fill).Color;
                 Magnifier.SettingData.LaserPenColorValue = (int)e.NewValue;
-                Magnifier.RenmeTorXmlClass.RSXmlWrite();
+                Magnifier.RSToolXmlClass.RSXmlWrite();
             }
         }
 
@@ -770,7 +770,7 @@ namespace GarraRel.NewSetting
                 this.LaserDes.Margin = new Thickness((189 / 2 - this.LaserDes.Width / 2.0), (148.0 / 2.0 - this.LaserDes.Width / 2.0), 0, 0);
 
                 Magnifier.SettingData.LaserPenSizeScale = (int)(Math.Round(e.NewValue));
-                Magnifier.RenmeTorXmlClass.RSXmlWrite();
+                Magnifier.RSToolXmlClass.RSXmlWrite();
             }
         }
 
@@ -782,7 +782,7 @@ namespace GarraRel.NewSetting
                 this.SportLightBorder.Background = new SolidColorBrush(Color.FromArgb((byte)(Math.Round(e.NewValue)), 0, 0, 0));
 
                 Magnifier.SettingData.SportLightBkTran = (int)(e.NewValue);
-                Magnifier.RenmeTorXmlClass.RSXmlWrite();
+                Magnifier.RSToolXmlClass.RSXmlWrite();
             }
         }
 
@@ -798,7 +798,7 @@ namespace GarraRel.NewSetting
                 this.SportLightEllipse.Transform = new TranslateTransform(-((175 - lWidthPar) / 2), -((99 - lHeightPar) / 2));
 
                 Magnifier.SettingData.SportLightSizeScale = (int)(Math.Round(e.NewValue));
-                Magnifier.RenmeTorXmlClass.RSXmlWrite();
+                Magnifier.RSToolXmlClass.RSXmlWrite();
             }
         }
 
@@ -812,7 +812,7 @@ namespace GarraRel.NewSetting
             if (this.chkAutoStart != null)
             {
                 Magnifier.SettingData.iAutoStart = 0;
-                Magnifier.RenmeTorXmlClass.RSXmlWrite();
+                Magnifier.RSToolXmlClass.RSXmlWrite();
             }
         }
 
@@ -822,7 +822,7 @@ namespace GarraRel.NewSetting
             if (this.chkAutoStart != null)
             {
                 Magnifier.SettingData.iAutoStart = 1;
-                Magnifier.RenmeTorXmlClass.RSXmlWrite();
+                Magnifier.RSToolXmlClass.RSXmlWrite();
             }
         }
 
@@ -835,7 +835,7 @@ namespace GarraRel.NewSetting
                 // SetLanguage runs before the captions are re-read, so the labels copy the item
                 // text as it stands after the change.
                 Magnifier.SettingData.SetLanguage();
-                Magnifier.RenmeTorXmlClass.RSXmlWrite();
+                Magnifier.RSToolXmlClass.RSXmlWrite();
                 LoadSettingCaption();
             }
         }
@@ -847,7 +847,7 @@ namespace GarraRel.NewSetting
             {
                 Magnifier.SettingData.Key2P = (WpfApp1.Win32Api.SwitchNewKeyFunction)this.cbbKey2LonePress.SelectedIndex;
                 this.LoadSettingCaption();
-                Magnifier.RenmeTorXmlClass.RSXmlWrite();
+                Magnifier.RSToolXmlClass.RSXmlWrite();
             }
         }
 
@@ -858,7 +858,7 @@ namespace GarraRel.NewSetting
             {
                 Magnifier.SettingData.Key3P = (WpfApp1.Win32Api.SwitchNewKeyFunction)this.cbbKey3LonePress.SelectedIndex;
                 this.LoadSettingCaption();
-                Magnifier.RenmeTorXmlClass.RSXmlWrite();
+                Magnifier.RSToolXmlClass.RSXmlWrite();
             }
         }
 
@@ -867,7 +867,7 @@ namespace GarraRel.NewSetting
         /// </summary>
         private void LaserSize_PreviewMouseUp(object sender, MouseButtonEventArgs e)
         {
-            Magnifier.RenmeTorXmlClass.RSXmlWrite();
+            Magnifier.RSToolXmlClass.RSXmlWrite();
         }
 
         /// <summary>
@@ -880,7 +880,7 @@ namespace GarraRel.NewSetting
             this.ShowInTaskbar = false;
             this.Owner.ShowInTaskbar = false;
             Magnifier.SettingData.bRunGarneBexNaviation = false;
-            Magnifier.RenmeTorXmlClass.RSXmlWrite();
+            Magnifier.RSToolXmlClass.RSXmlWrite();
         }
 
         private void btnClose_Click(object sender, RoutedEventArgs e)
@@ -895,7 +895,7 @@ namespace GarraRel.NewSetting
             this.ShowInTaskbar = false;
             this.Owner.ShowInTaskbar = false;
             Magnifier.SettingData.bRunGarneBexNaviation = false;
-            Magnifier.RenmeTorXmlClass.RSXmlWrite();
+            Magnifier.RSToolXmlClass.RSXmlWrite();
         }
 
 

@@ -1,6 +1,4 @@
-using VelnorioPlugin.AnalysisFile;
 using Microsoft.Win32;
-using GarraRel.Setting;
 using System;
 using System.Linq;
 using System.Text;
