@@ -801,6 +801,7 @@ namespace Magnifier
                         ShowInTaskbar = false;
                         Win32Api.SetWindowPos(m_hWnd, Win32Api.HWND_TOPMOST, 0, 0, 0, 0, Win32Api.SWP_NOSIZE | Win32Api.SWP_NOMOVE);
                         Win32Api.MoveWindow(m_hWnd, ox, oy, srcw, srch, true);
+                        setting.LoadSetting();
                         setting.Visibility = Visibility.Visible;
                     }
                     #endregion
