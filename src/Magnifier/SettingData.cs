@@ -37,6 +37,10 @@ namespace Magnifier
         public static int SportLightBkTran;
 
         public static bool bRunGarneBexNaviation;
+        /// <summary>
+        /// True while IQPenSetting has started IQPenNavigation.exe.
+        /// </summary>
+        public static bool bRunIQTouchNaviation;
 
         public static int iAutoStart;
         public static int iUpdataSoft;
@@ -52,6 +56,14 @@ namespace Magnifier
         public static int indexPenColor1;
         public static int indexPenColor2;
         public static int indexPenThickness;
+
+        /// <summary>
+        /// The colour of a 0..1275 colour-slider position, the same sweep for every tool.
+        /// </summary>
+        public static Color SilderValueToColor(Win32Api.SwitchTool tool, int value)
+        {
+            return GarraRel.NewSetting.SystemSetting.GetSoliderValueColor(value);
+        }
 
         private static ResourceDictionary m_resourceDictionary;
         private static ResourceDictionary m_languageDictionary;

@@ -105,6 +105,27 @@ namespace WpfApp1
             Shift = 4
         }
 
+        public enum SwitchMode
+        {
+            OldMode,
+            NewModeV2
+        }
+
+        public enum SwitchKeyPage
+        {
+            Key1CPage,
+            Key1PPage,
+            Key2CPage,
+            Key2PPage,
+            Key3CPage,
+            Key3PPage,
+            Key4CPage,
+            Key4PPage,
+            KeyPageSportlight,
+            KeyPageMagnifier,
+            KeyPageLaserPen
+        }
+
         public enum SystemMetrics
         {
             SM_CXSCREEN = 0,
@@ -166,6 +187,26 @@ namespace WpfApp1
             public byte[] dbcc_name;
         }
 
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        public struct Shellexecuteinfo
+        {
+            public int cbSize;
+            public uint fMask;
+            public IntPtr hwnd;
+            public string lpVerb;
+            public string lpFile;
+            public string lpParameters;
+            public string lpDirectory;
+            public int nShow;
+            public IntPtr hInstApp;
+            public IntPtr lpIDList;
+            public string lpClass;
+            public IntPtr hkeyClass;
+            public uint dwHotKey;
+            public IntPtr hIcon;
+            public IntPtr hProcess;
+        }
+
         public delegate int HookProc(int nCode, int wParam, IntPtr lParam);
         #endregion
 
@@ -198,6 +239,11 @@ namespace WpfApp1
 
         public const int WH_KEYBOARD_LL = 13;
         public const int WH_MOUSE_LL = 14;
+
+        public const int SM_XVIRTUALSCREEN = 76;
+        public const int SM_YVIRTUALSCREEN = 77;
+        public const int SM_CXVIRTUALSCREEN = 78;
+        public const int SM_CYVIRTUALSCREEN = 79;
 
         public const int K_Escape = 0x1B;
         public const int VK_PRIOR = 0x21;
@@ -246,6 +292,15 @@ namespace WpfApp1
         /// Pen widths indexed by the stored PenThickness 0..3.
         /// </summary>
         public static readonly int[] SwitchPenThickness = { 4, 8, 12, 16 };
+
+        /// <summary>
+        /// PaintSetting's rows: three pen-colour slots, eight colours and four widths, and the
+        /// ring colour of the selected one.
+        /// </summary>
+        public const int g_PensColor = 3;
+        public const int g_SelectColors = 8;
+        public const int g_PenTickness = 4;
+        public static readonly Color g_BorderSelect = Color.FromArgb(0xFF, 0x1E, 0x90, 0xFF);
 
         // Command codes posted to the whiteboard program's EBoard window with message 0x7F2.
         // isoftMessage is indexed by SwitchKeyFunction, isoftMessageV3 by SwitchKeyFunction and
@@ -344,6 +399,9 @@ namespace WpfApp1
         [DllImport("shell32.dll", CharSet = CharSet.Auto)]
         public static extern int SHGetFolderPath(IntPtr hwndOwner, int nFolder, IntPtr hToken, uint dwFlags, StringBuilder pszPath);
 
+        [DllImport("shell32.dll", CharSet = CharSet.Auto)]
+        public static extern bool ShellExecuteEx(ref Shellexecuteinfo lpExecInfo);
+
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         private static extern IntPtr RegisterDeviceNotification(IntPtr hRecipient, ref DEV_BROADCAST_DEVICEINTERFACE notificationFilter, int flags);
 
@@ -361,5 +419,17 @@ namespace WpfApp1
             RegisterDeviceNotification(hwnd, ref filter, 0);//DEVICE_NOTIFY_WINDOW_HANDLE
         }
         #endregion
+    }
+}
+
+namespace Magnifier
+{
+    /// <summary>
+    /// GetSystemMetrics indices of the primary screen's size.
+    /// </summary>
+    public static class SystemConst
+    {
+        public const int SM_CXSCREEN = 0;
+        public const int SM_CYSCREEN = 1;
     }
 }

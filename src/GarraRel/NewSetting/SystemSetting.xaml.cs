@@ -679,7 +679,7 @@ namespace GarraRel.NewSetting
         /// white, and 0 or anything outside the range gives black. For example, 300 falls in the
         /// second band: red = 255 - 45 = 210, green 255, blue 0. The byte casts truncate fractions.
         /// </summary>
-        private Color GetSoliderValueColor(double value)
+        public static Color GetSoliderValueColor(double value)
         {
             Color lRetColor;
             if (value <= 255 && value > 0)
