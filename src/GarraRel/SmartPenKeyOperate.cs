@@ -486,7 +486,7 @@ namespace GarraRel
                             // two branches are the same.
                             FoAnnotation.SetBackColor(true);
                             FoAnnotation.Show();
-                            FoAnnotation.SetPenDraw();
+                            FoAnnotation.SetbtnPenDown();
                         }
                     }
                 }
@@ -506,7 +506,7 @@ namespace GarraRel
                         {
                             FoAnnotation.SetBackColor(false);
                             FoAnnotation.Show();
-                            FoAnnotation.SetPenDraw();
+                            FoAnnotation.SetbtnPenDown();
                         }
                     }
                 }
@@ -573,7 +573,7 @@ namespace GarraRel
             if (Magnifier.App.PublicValue.FoSmartPenSetting.FbShowPromptWindow)
             {
                 Magnifier.PromptWindow pw = new Magnifier.PromptWindow();
-                pw.setLbl(s);
+                pw.setString(s);
                 pw.Show();
             }
         }

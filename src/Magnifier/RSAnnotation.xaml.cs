@@ -117,7 +117,7 @@ namespace Magnifier
             SetbtnPenDown();
         }
 
-        private void SetbtnPenDown()
+        public void SetbtnPenDown()
         {
             App.BigButtonStyleInfo Info = (App.BigButtonStyleInfo)this.btnPen.DataContext;
             Info.CurNormaImg = Info.OverImg;
@@ -133,7 +133,7 @@ namespace Magnifier
             this.inkCanv.EditingMode = InkCanvasEditingMode.Ink;
         }
 
-        private void SetbtnEraserDown()
+        public void SetbtnEraserDown()
         {
             App.BigButtonStyleInfo Info = (App.BigButtonStyleInfo)this.btnPen.DataContext;
             Info.CurNormaImg = Info.NormalImg;
@@ -232,7 +232,7 @@ namespace Magnifier
             SetbtnEraserDown();
         }
 
-        private void btnCloseAnotation_Click(object sender, RoutedEventArgs e)
+        public void btnCloseAnotation_Click(object sender, RoutedEventArgs e)
         {
             m_main.RSCloseToolAnnotaion();
         }
