@@ -11,35 +11,34 @@ namespace Magnifier
     public partial class App
     {
         /// <summary>
-        /// Values shared by the pen classes of the newer version, built on first use.
+        /// Values shared by the pen classes of the newer version. Its own static constructor
+        /// builds them on first use, apart from App's start.
         /// </summary>
-        public static readonly PublicValueInfo PublicValue = new PublicValueInfo();
-
-        public class PublicValueInfo
+        public static class PublicValue
         {
             /// <summary>
             /// The .exe's folder and a folder for data shared by all users, each ending in '\'.
             /// </summary>
-            public string FsAppPath;
-            public string FsCommonPath;
+            public static string FsAppPath;
+            public static string FsCommonPath;
 
             /// <summary>
             /// Physical pixels per WPF unit (system DPI / 96), and WPF units per physical pixel.
             /// </summary>
-            public double DpiScal;
-            public double TrueDpiScal;
+            public static double DpiScal;
+            public static double TrueDpiScal;
 
             /// <summary>
             /// Pixel sizes of the first two screens; 0 for a screen that is not there.
             /// </summary>
-            public int Screen1Width;
-            public int Screen1Height;
-            public int Screen2Width;
-            public int Screen2Height;
+            public static int Screen1Width;
+            public static int Screen1Height;
+            public static int Screen2Width;
+            public static int Screen2Height;
 
-            public SmartPenSetting FoSmartPenSetting;
+            public static SmartPenSetting FoSmartPenSetting;
 
-            public PublicValueInfo()
+            static PublicValue()
             {
                 FsAppPath = AppDomain.CurrentDomain.BaseDirectory;
                 FsCommonPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Magnifier") + "\\";
@@ -68,7 +67,7 @@ namespace Magnifier
             /// Creates the folder if it is missing; bAllUsers lets every user of the machine write in
             /// the new folder.
             /// </summary>
-            public void MyCreateDir(string path, bool bAllUsers)
+            public static void MyCreateDir(string path, bool bAllUsers)
             {
                 if (Directory.Exists(path))
                 {
