@@ -2353,10 +2353,9 @@ namespace Magnifier
                     // true selects annotation mode here; RSUseToolBlack passes false for
                     // blackboard.
                     m_rsAnnotation.SetBackColor(true);
-                    // ShowDialog does not return until the annotation window closes. Hook
-                    // callbacks arriving meanwhile run re-entrantly through the dialog's message
-                    // loop.
-                    m_rsAnnotation.ShowDialog();
+                    // Show returns at once, so the keyboard hook callback that opened the window
+                    // returns without waiting for it to close.
+                    m_rsAnnotation.Show();
                 }
             }
         }
@@ -2466,7 +2465,7 @@ namespace Magnifier
                     m_rsAnnotation = new RSAnnotation();
                     m_rsAnnotation.MainWindowHandle(this);
                     m_rsAnnotation.SetBackColor(false);
-                    m_rsAnnotation.ShowDialog();
+                    m_rsAnnotation.Show();
                 }
             }
         }
