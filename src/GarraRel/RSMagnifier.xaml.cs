@@ -168,11 +168,12 @@ namespace GarraRel
                     FoScreenSize = new System.Drawing.Size(Magnifier.App.PublicValue.Screen1Width, Magnifier.App.PublicValue.Screen1Height);
                 }
 
-                Graphics mgpx = Graphics.FromImage(FoScreenBmp);
                 // The screen lands shifted by (FiSizeW, FiSizeH), so each capture pixel equals the
                 // screen pixel plus the size. MoveTool's source rectangle depends on this offset.
-                mgpx.CopyFromScreen(new System.Drawing.Point(0, 0), new System.Drawing.Point(FiSizeW, FiSizeH), FoScreenSize);
-                mgpx.Dispose();
+                using (Graphics mgpx = Graphics.FromImage(FoScreenBmp))
+                {
+                    mgpx.CopyFromScreen(new System.Drawing.Point(0, 0), new System.Drawing.Point(FiSizeW, FiSizeH), FoScreenSize);
+                }
 
             }
             catch (Exception)

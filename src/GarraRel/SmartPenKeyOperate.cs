@@ -1051,9 +1051,9 @@ namespace GarraRel
             #region 	UdpSocket
             /// <summary>
             /// Replaced by a new client on every send, so this field holds whichever client was
-            /// used last.
+            /// used last, and null before the first send.
             /// </summary>
-            public static UdpClient udpClient = new UdpClient();
+            public static UdpClient udpClient;
 
             //用于监听服务的端口号
             public static int FiPort = 38900;

@@ -153,6 +153,7 @@ namespace GarraRel.NewSetting
                 {
                     _FsKey1LPOperate = value;
                     OnPropertyChanged("FsKey1LPOperate");
+                    OnPropertyChanged("FsKey1LPOperateCap");
                     this.SaveSetting();
                 }
             }
@@ -161,7 +162,7 @@ namespace GarraRel.NewSetting
         {
             get
             {
-                if (_FsKey1LPOperate == "PenDraw")
+                if (_FsKey1LPOperate == "Eraser")
                 {
                     return FsKey1LPOperate1Cap;
                 }
@@ -710,6 +711,7 @@ namespace GarraRel.NewSetting
                                 _FiSportLightSize = (double)o["FiSportLightSize"];
                                 _FiSportLightTran = (double)o["FiSportLightTran"];
 
+                                _FsKey1LPOperate = (string)o["FsKey1LPOperate"];
                                 _FsKey2DCOperate = (string)o["FsKey2DCOperate"];
                                 _FsKey3LPOperate = (string)o["FsKey3LPOperate"];
                                 _FsKey4LPOperate = (string)o["FsKey4LPOperate"];
@@ -755,6 +757,7 @@ namespace GarraRel.NewSetting
            _FiSportLightSize = 100;
            _FiSportLightTran = 100;
 
+           _FsKey1LPOperate = "Eraser";
            _FsKey2DCOperate = "ModeChange";
            _FsKey3LPOperate = "ReturnDesk";
            _FsKey4LPOperate = "PPTShow";
@@ -789,6 +792,7 @@ namespace GarraRel.NewSetting
             c["FiSportLightSize"] = _FiSportLightSize;
             c["FiSportLightTran"] = _FiSportLightTran;
 
+            c["FsKey1LPOperate"] = _FsKey1LPOperate;
             c["FsKey2DCOperate"] = _FsKey2DCOperate;
             c["FsKey3LPOperate"] = _FsKey3LPOperate;
             c["FsKey4LPOperate"] = _FsKey4LPOperate;

@@ -912,6 +912,12 @@ namespace GarraRel.NewSetting
 
         private void Window_MouseMove(object sender, MouseEventArgs e)
         {
+            // A release outside the window never reaches Window_MouseUp, so the drag also ends
+            // once the pointer moves with no button held.
+            if (e.LeftButton == MouseButtonState.Released && e.RightButton == MouseButtonState.Released && e.MiddleButton == MouseButtonState.Released)
+            {
+                FbDown = false;
+            }
             if (FbDown)
             {
                 // The offset is truncated to whole pixels and added to the window position.

@@ -113,7 +113,7 @@ namespace GarraRel.NewSetting
             // endpoint.
             IPEndPoint remoteIpEndPoint = new IPEndPoint(IPAddress.Any, udpPort);
             byte[] receiveBytes = udpClient.EndReceive(ar, ref remoteIpEndPoint);
-            string receivedData = Encoding.ASCII.GetString(receiveBytes);
+            string receivedData = Encoding.UTF8.GetString(receiveBytes);
 
             // 更新UI，需要在UI线程中执行
             Dispatcher.Invoke(() =>
