@@ -89,6 +89,9 @@ namespace Magnifier
         /// </summary>
         private void TabControl_Loaded(object sender, RoutedEventArgs e)
         {
+            // The links of an earlier visit are removed before they are added again.
+            this.CanvasLinkIQ.Children.Clear();
+            this.CanvasUpdata.Children.Clear();
             //设置官网网址链接
             SetHyperLinkIQ();
 
@@ -158,6 +161,10 @@ namespace Magnifier
                         radioButton.IsChecked = true;
                     }
                     //一開始加入滑鼠的移入、移出和點擊相關的function
+                    // Removed first, so entering the page again keeps one handler each.
+                    ((RadioButton)childUIE).MouseEnter -= new System.Windows.Input.MouseEventHandler(this.RadioButton_DragEnter);
+                    ((RadioButton)childUIE).MouseLeave -= new System.Windows.Input.MouseEventHandler(this.RadioButton_DragLeave);
+                    ((RadioButton)childUIE).Click -= new System.Windows.RoutedEventHandler(this.RadioButton_Click);
                     ((RadioButton)childUIE).MouseEnter += new System.Windows.Input.MouseEventHandler(this.RadioButton_DragEnter);
                     ((RadioButton)childUIE).MouseLeave += new System.Windows.Input.MouseEventHandler(this.RadioButton_DragLeave);
                     ((RadioButton)childUIE).Click += new System.Windows.RoutedEventHandler(this.RadioButton_Click);

@@ -250,6 +250,7 @@ namespace Magnifier
             {
                 this.frameSetting.GoBack();
             }            
+            ShowGoBack();
             RSToolXmlClass.RSXmlWrite();
         }
         public void ShowThis()
@@ -288,7 +289,8 @@ namespace Magnifier
         }
         private void Image_help_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            // This flag makes ShellExecuteEx return a process handle in hProcess.
+            // This flag makes ShellExecuteEx return a process handle in hProcess, which is closed
+            // straight after the launch.
             uint SEE_MASK_NOCLOSEPROCESS = 0x00000040;
             // The flag is set before the launch. Every hide and close handler sets it back to
             // false.
@@ -310,6 +312,7 @@ namespace Magnifier
             info.nShow = 5;
             info.fMask = SEE_MASK_NOCLOSEPROCESS;
             Win32Api.ShellExecuteEx(ref info); 
+            Win32Api.CloseHandle(info.hProcess);
         }
         private void Image_hide_MouseEnter(object sender, MouseEventArgs e)
         {
@@ -357,6 +360,7 @@ namespace Magnifier
                 this.frameSetting.GoBack();
             }
             this.image_set.Visibility = Visibility.Visible;
+            ShowGoBack();
             RSToolXmlClass.RSXmlWrite();
         }
 
@@ -366,6 +370,7 @@ namespace Magnifier
             this.ShowInTaskbar = false;
             this.Owner.ShowInTaskbar = false;
             SettingData.bRunIQTouchNaviation = false;
+            RSToolXmlClass.RSXmlWrite();
         }
        
 

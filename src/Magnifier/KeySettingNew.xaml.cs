@@ -180,6 +180,10 @@ namespace Magnifier
             {
                 if (item is RadioButton)
                 {
+                    // Removed first, so a later Loaded keeps one handler each.
+                    ((RadioButton)item).MouseEnter -= new MouseEventHandler(RadioButton_DragEnter);
+                    ((RadioButton)item).MouseLeave -= new MouseEventHandler(RadioButton_DragLeave);
+                    ((RadioButton)item).Click -= new RoutedEventHandler(RadioButton_Click);
                     ((RadioButton)item).MouseEnter += new MouseEventHandler(RadioButton_DragEnter);
                     ((RadioButton)item).MouseLeave += new MouseEventHandler(RadioButton_DragLeave);
                     ((RadioButton)item).Click += new RoutedEventHandler(RadioButton_Click);

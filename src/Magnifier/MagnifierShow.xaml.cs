@@ -62,7 +62,7 @@ public void SetBkBitmap(object btbk)
             int CurTransDpiX = Win32Api.GetSystemMetrics(76);
             int CurTransDpiY = Win32Api.GetSystemMetrics(77);
 
-            System.Drawing.Rectangle dest = new System.Drawing.Rectangle() { X = 0, Y = 0, Width = (int)img.Width, Height = (int)img.Height };//（0，0）（img宽，高）
+            System.Drawing.Rectangle dest = new System.Drawing.Rectangle() { X = 0, Y = 0, Width = btOrgin.Width, Height = btOrgin.Height };//（0，0）（btOrgin宽，高）
             //实现图片的截取问题
             gpOrgin.DrawImage(bitbk, dest, x - CurTransDpiX, y - CurTransDpiY, this.btOrgin.Width, this.btOrgin.Height, System.Drawing.GraphicsUnit.Pixel);//1：放大位置左角的窗体位置2：放大位置3：要放多大4：那个坐标系的原始图片
             // Stretches the mySize/mul source up to mySize, e.g. 100x100 to 200x200 when mul is 2.
@@ -104,6 +104,14 @@ public void SetBkBitmap(object btbk)
         {
             mul = m;//图片放大的倍数
             mySize = pic; //窗体的大小
+            if (btOrgin != null)
+            {
+                // A resize builds new bitmaps, so the old ones and their Graphics are released.
+                gpOrgin.Dispose();
+                gpMag.Dispose();
+                btOrgin.Dispose();
+                btMag.Dispose();
+            }
             // Integer division drops the remainder, e.g. a width of 201 with mul 2 gives 100.
             btOrgin = new System.Drawing.Bitmap(mySize.Width / mul, mySize.Height / mul);//指定长高
             btMag = new System.Drawing.Bitmap(mySize.Width, mySize.Height);
@@ -130,11 +138,11 @@ public void SetBkBitmap(object btbk)
         private void Canvas_MouseMove(object sender, MouseEventArgs e)
         {
             System.Windows.Point location = new System.Windows.Point(0.00, 0.00);
-            // Example: a 200-wide window at screen x 300 with mul 2 passes 300 + 200/2/2 = 350, so
-            // the 100-pixel source strip spans 350–450, centred on the window's centre at 400.
+            // Example: a 200-wide window at screen x 300 with mul 2 passes 300 + 200/2 - 200/2/2 =
+            // 350, so the 100-pixel source strip spans 350–450, centred on the window's centre at 400.
             location = PointToScreen(location);
             //窗体坐标的转换
-            ShowMagnifier((int)location.X + (int)Width / 2 / mul, (int)location.Y + (int)Height / 2 / mul);//窗体坐标的转换
+            ShowMagnifier((int)location.X + (int)Width / 2 - (int)Width / 2 / mul, (int)location.Y + (int)Height / 2 - (int)Height / 2 / mul);//窗体坐标的转换
         }
         //窗口加载时的操作
         private void Canvas_Loaded(object sender, RoutedEventArgs e)
@@ -160,7 +168,7 @@ public void SetBkBitmap(object btbk)
             SetManify();
             System.Windows.Point location = new System.Windows.Point(0.00, 0.00);
             location = PointToScreen(location);
-            ShowMagnifier((int)location.X + (int)img.Width / 2 / mul, (int)location.Y + (int)img.Height / 2 / mul);
+            ShowMagnifier((int)location.X + (int)img.Width / 2 - (int)img.Width / 2 / mul, (int)location.Y + (int)img.Height / 2 - (int)img.Height / 2 / mul);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)

@@ -46,6 +46,7 @@ namespace Magnifier
 
             // Handlers are attached by element name. Each count must not exceed the number of
             // named elements in the XAML, or FindName returns null and the subscription throws.
+            // Each handler is removed before it is added, so a later Loaded keeps one.
             OverwritePenColorFun(WpfApp1.Win32Api.g_PensColor);
             OverwritePenThicknessFun(WpfApp1.Win32Api.g_PenTickness);
             OverwriteColorsFun(WpfApp1.Win32Api.g_SelectColors);
@@ -155,6 +156,7 @@ namespace Magnifier
             {
                 String name = String.Format("BorderPenColor{0}", i);
                 System.Windows.Controls.Border myBorder = (System.Windows.Controls.Border)this.FindName(name);
+                myBorder.MouseDown -= new MouseButtonEventHandler(this.BorderPenColorMouseDown);
                 myBorder.MouseDown += new MouseButtonEventHandler(this.BorderPenColorMouseDown);
             }
 
@@ -165,6 +167,7 @@ namespace Magnifier
             {
                 String name = String.Format("BorderColor{0}", i);
                 System.Windows.Controls.Border myBorder = (System.Windows.Controls.Border)this.FindName(name);
+                myBorder.MouseDown -= new MouseButtonEventHandler(this.BorderSelectColorsMouseDown);
                 myBorder.MouseDown += new MouseButtonEventHandler(this.BorderSelectColorsMouseDown);
             }
 
@@ -176,6 +179,7 @@ namespace Magnifier
             {
                 String name = String.Format("BorderTk{0}", i);
                 System.Windows.Controls.Border myBorder = (System.Windows.Controls.Border)this.FindName(name);
+                myBorder.MouseDown -= new MouseButtonEventHandler(this.BorderPenThicknessMouseDown);
                 myBorder.MouseDown += new MouseButtonEventHandler(this.BorderPenThicknessMouseDown);
             }
 

@@ -18,7 +18,8 @@ namespace Magnifier
         /// <summary>
         /// Read once at construction. SM_CXSCREEN/SM_CYSCREEN give the primary monitor size.
         /// SM_X/YVIRTUALSCREEN give the virtual-screen top-left. SM_CX/CYFULLSCREEN give a
-        /// full-screen client area on the primary monitor.
+        /// full-screen client area on the primary monitor. The window covers the primary monitor,
+        /// whose top-left is always (0, 0).
         /// </summary>
         int srcw = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CXSCREEN);
         int srch = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CYSCREEN);
@@ -95,7 +96,7 @@ namespace Magnifier
 
             this.inkCanv.Width = srcw;
             this.inkCanv.Height = srch;
-            Win32Api.MoveWindow(m_hWnd, ox, oy, srcw, srch, true);
+            Win32Api.MoveWindow(m_hWnd, 0, 0, srcw, srch, true);
 
             Thickness th = new Thickness();
             // msrcw is divided by the scale to get WPF units before centring. At 1.5, 2880 gives

@@ -14,8 +14,8 @@ namespace Magnifier
     public partial class RSBlack : Window
     {
         /// <summary>
-        /// Read once at construction. The window covers the primary-monitor size from the
-        /// virtual-screen origin.
+        /// Read once at construction. The window covers the primary monitor, whose top-left is
+        /// always (0, 0).
         /// </summary>
         int srcw = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CXSCREEN);
         int srch = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CYSCREEN);
@@ -69,7 +69,7 @@ namespace Magnifier
         {
             // Reasserts topmost without moving or sizing, then moves and sizes the window.
             Win32Api.SetWindowPos(m_hWnd, new IntPtr(-1), 0, 0, 0, 0, 3);
-            Win32Api.MoveWindow(m_hWnd, ox, oy, srcw, srch, true);
+            Win32Api.MoveWindow(m_hWnd, 0, 0, srcw, srch, true);
 
             System.Reflection.PropertyInfo pDpiX = typeof(System.Windows.SystemParameters).GetProperty("DpiX", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
             System.Reflection.PropertyInfo pDpi = typeof(System.Windows.SystemParameters).GetProperty("Dpi", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);

@@ -55,13 +55,13 @@ namespace Magnifier
                 EllipseGeometry g3 = new EllipseGeometry(new Point(m_RectBorder.X + m_RectBorder.Width / 2, m_RectBorder.Y + m_RectBorder.Height / 2), m_RectBorder.Width / 2, m_RectBorder.Width / 2);
                 bool bIsIntersected = false;
                 PathGeometry r = null;
-                if (m_RectBorder.Y < 0)
+                if (m_RectBorder.Y + m_RectBorder.Height / 2 < m_RectBorder.Width / 2)
                 {
-                    // Distance from the circle centre down to the top edge. With Height 200 and Y
-                    // = -40: w = 60, h = 100, half-chord h1 = 80, so the chord runs from centre-x
-                    // - 80 to centre-x + 80 on y = 0.
+                    // Distance from the circle centre down to the top edge, and the radius. With
+                    // Width and Height 200 and Y = -40: w = 60, h = 100, half-chord h1 = 80, so the
+                    // chord runs from centre-x - 80 to centre-x + 80 on y = 0.
                     double w = m_RectBorder.Height / 2 + m_RectBorder.Y;
-                    double h = m_RectBorder.Height / 2;
+                    double h = m_RectBorder.Width / 2;
                     double h1 = Math.Sqrt(h * h - w * w);
                     PathFigure p = new PathFigure();
                     p.StartPoint = new Point(m_RectBorder.X + m_RectBorder.Width / 2 - h1, 0);
@@ -77,7 +77,7 @@ namespace Magnifier
                     arc.SweepDirection = SweepDirection.Counterclockwise;
                     // The centre is below the top edge, so more than half the circle is visible
                     // and the larger arc is needed.
-                    if (Math.Abs(m_RectBorder.Y) < h)
+                    if (w > 0)
                     {
                         arc.IsLargeArc = true;
                     }
@@ -104,12 +104,12 @@ namespace Magnifier
                     }
                     bIsIntersected = true;
                 }
-                if (m_RectBorder.Y + m_RectBorder.Height > m_srch)
+                if (m_RectBorder.Y + m_RectBorder.Height / 2 + m_RectBorder.Width / 2 > m_srch)
                 {
                     // Signed distance from the centre to the bottom edge. It is positive while the
                     // centre is still on screen.
                     double w1 = m_srch - m_RectBorder.Y - m_RectBorder.Height / 2;
-                    double r1 = m_RectBorder.Height / 2;
+                    double r1 = m_RectBorder.Width / 2;
                     double h2 = Math.Sqrt(r1 * r1 - w1 * w1);
 
                     PathFigure p3 = new PathFigure();
@@ -121,7 +121,7 @@ namespace Magnifier
                     // Clockwise from left to right along the bottom edge bends upward, into the
                     // screen.
                     a.SweepDirection = SweepDirection.Clockwise;
-                    if (m_srch - m_RectBorder.Y > r1)
+                    if (w1 > 0)
                     {
                         a.IsLargeArc = true;
                     }

@@ -349,9 +349,17 @@ namespace Magnifier
             m_BackgroundBrush = new System.Windows.Media.SolidColorBrush(borderColor);
 
             m_RectMain = new System.Windows.Rect(m_ox, m_oy, m_srcw, m_srch);
-            btbk = new Bitmap(m_srcw, m_srch);
+            if (btbk != null)
+            {
+                // Each start takes a new snapshot, so the previous one and its Graphics are
+                // released.
+                gpbk.Dispose();
+                btbk.Dispose();
+            }
+            btbk = new Bitmap(GetSystemMetrics(SM_CXVIRTUALSCREEN), GetSystemMetrics(SM_CYVIRTUALSCREEN));
             gpbk = Graphics.FromImage(btbk);
-            // Copies a primary-monitor-sized area starting at the virtual-screen origin.
+            // Copies the whole virtual screen from its origin, so a screen point lies at its
+            // position minus m_ox and m_oy in the snapshot.
             gpbk.CopyFromScreen(m_ox, m_oy, 0, 0, btbk.Size);
             SetManify();
         }
@@ -387,6 +395,15 @@ namespace Magnifier
         {
             this.mul = m;
             this.mySize = pic;
+            if (btOrgin != null)
+            {
+                // A new factor or start builds new bitmaps, so the old ones and their Graphics
+                // are released.
+                gpOrgin.Dispose();
+                gpMag.Dispose();
+                btOrgin.Dispose();
+                btMag.Dispose();
+            }
             // The source is the target divided by the factor, rounded to nearest. 200x200 at 1.25
             // gives a 160x160 source, later drawn up to 200x200.
             btOrgin = new Bitmap((int)(mySize.Width / mul + 0.5), (int)(mySize.Height / mul + 0.5));
@@ -402,9 +419,10 @@ namespace Magnifier
             Rectangle rect = new Rectangle();
             rect.X = 0;
             rect.Y = 0;
-            rect.Width = (int)m_RectBorder.Width;
-            rect.Height = (int)m_RectBorder.Height;
-            gpOrgin.DrawImage(btbk, rect, x - m_ox + btOrgin.Width / 4, y - m_oy + btOrgin.Height / 4, btOrgin.Width, btOrgin.Height, GraphicsUnit.Pixel);
+            rect.Width = btOrgin.Width;
+            rect.Height = btOrgin.Height;
+            // x and y are the tool's top-left, so the source is centred on the tool's centre.
+            gpOrgin.DrawImage(btbk, rect, x - m_ox + (btMag.Width - btOrgin.Width) / 2, y - m_oy + (btMag.Height - btOrgin.Height) / 2, btOrgin.Width, btOrgin.Height, GraphicsUnit.Pixel);
             gpMag.DrawImage(btOrgin, 0, 0, btMag.Width, btMag.Height);
             // btMag is the same bitmap on every call, so the next call overwrites it; MoveTool
             // converts it at once.

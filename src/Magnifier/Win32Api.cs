@@ -387,6 +387,9 @@ namespace WpfApp1
         [DllImport("kernel32.dll")]
         public static extern int WTSGetActiveConsoleSessionId();
 
+        [DllImport("kernel32.dll")]
+        public static extern bool CloseHandle(IntPtr hObject);
+
         [DllImport("wtsapi32.dll", SetLastError = true)]
         public static extern bool WTSQueryUserToken(int sessionId, out IntPtr phToken);
 

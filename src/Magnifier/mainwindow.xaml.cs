@@ -293,13 +293,9 @@ namespace Magnifier
                     System.Windows.Forms.MenuItem[] childen = new System.Windows.Forms.MenuItem[] { setItem, hideItem, showcur, closeItem };
                     notifyIcon.ContextMenu = new System.Windows.Forms.ContextMenu(childen);
                     //单击notifyIcon显示setForm窗口
-                    notifyIcon.MouseClick += (o, e) =>
-                    {
-                        if (e.Button == MouseButtons.Left)
-                        {
-                            Show(o, e);
-                        }
-                    };
+                    // Removed first, so repeated rebuilds keep a single handler.
+                    notifyIcon.MouseClick -= NotifyIcon_MouseClick;
+                    notifyIcon.MouseClick += NotifyIcon_MouseClick;
                     if (m_bRegSoft)
                     {
                         reSetNotifyIcon(true);
@@ -509,6 +505,13 @@ namespace Magnifier
                 {
                     reSetNotifyIcon(false);
                 }
+            }
+        }
+        private void NotifyIcon_MouseClick(object o, System.Windows.Forms.MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left)
+            {
+                Show(o, e);
             }
         }
         /// <summary>
@@ -1120,7 +1123,7 @@ namespace Magnifier
                                 else if (eType == Win32Api.SwitchTool.SportLight)
                                 {
                                     //spot
-                                    rsToolC.ToolMove((int)(lParamDat.pt.X / dpiScaleX / 2), (int)(lParamDat.pt.Y - iToolH / dpiScaleY / 2), new Rect((lParamDat.pt.X - ox) / dpiScaleX - iToolW / dpiScaleX / 2, (lParamDat.pt.Y - oy) / dpiScaleY - iToolH / dpiScaleY / 2, iToolW / dpiScaleX, iToolH / dpiScaleY));
+                                    rsToolC.ToolMove((int)(lParamDat.pt.X - iToolW / dpiScaleX / 2), (int)(lParamDat.pt.Y - iToolH / dpiScaleY / 2), new Rect((lParamDat.pt.X - ox) / dpiScaleX - iToolW / dpiScaleX / 2, (lParamDat.pt.Y - oy) / dpiScaleY - iToolH / dpiScaleY / 2, iToolW / dpiScaleX, iToolH / dpiScaleY));
                                     m_Visualdc = m_drawingVisual.RenderOpen();
                                     // The spotlight shade is black with alpha from
                                     // SportLightBkTran, 0 clear to 255 opaque. The byte cast keeps
@@ -1475,6 +1478,9 @@ namespace Magnifier
         {
             // Hooks are removed while the delegate fields still keep their callbacks alive.
             UnHook();
+            // A running tool may have hidden the system cursors; reloading them keeps the blank
+            // cursor from outlasting the program.
+            Win32Api.SystemParametersInfo(87, 0, IntPtr.Zero, 0x0002);
         }
         /// <summary>
         /// 向系统注册热键
@@ -2211,7 +2217,7 @@ namespace Magnifier
                 iToolH = SettingData.MagnifierSizeScale * msrch / 360;
                 //把主窗体换成可变的形状同时把其放到工具类的DrawingVisual上显示出来
                 rsToolC.InitTool(eTool, Win32Api.SwitchShape.Ellipse, Win32Api.SwitchLight.On, new Rect(0, 0, srcw, srch), new Rect(lpPoint.X - iToolW / 2, lpPoint.Y - iToolH / 2, iToolW, iToolH), 1, 0, 0, 0);
-                rsToolC.ToolMove(lpPoint.X - iToolW / 2, lpPoint.Y - iToolH / 2, new Rect(lpPoint.X - iToolW / 2, lpPoint.Y - iToolH, iToolW, iToolH));
+                rsToolC.ToolMove(lpPoint.X - iToolW / 2, lpPoint.Y - iToolH / 2, new Rect(lpPoint.X - iToolW / 2, lpPoint.Y - iToolH / 2, iToolW, iToolH));
                 this.Background = rsToolC.GetBackgroundBrush();
                 m_Visualdc = m_drawingVisual.RenderOpen();
                 m_Visualdc.DrawEllipse(rsToolC.GetBorderBrush(), new System.Windows.Media.Pen(new SolidColorBrush(SettingData.MagnifierColor), 1), new Point((lpPoint.X - ox) / dpiScaleX, (lpPoint.Y - oy) / dpiScaleY), iToolW / 2 / dpiScaleX, iToolH / 2 / dpiScaleY);
@@ -2565,6 +2571,8 @@ namespace Magnifier
             // name and replaces the first.
             string imgName = String.Format("{0}\\{1:D4}{2:D2}{3:D2}{4:D2}{5:D2}{6:D2}.png", strFilePath, int.Parse(DateTime.Now.Year.ToString()), int.Parse(DateTime.Now.Month.ToString()), int.Parse(DateTime.Now.Day.ToString()), int.Parse(DateTime.Now.Hour.ToString()), int.Parse(DateTime.Now.Minute.ToString()), int.Parse(DateTime.Now.Second.ToString()));
             bitmap.Save(imgName);
+            g.Dispose();
+            bitmap.Dispose();
 
             if (SettingData.ifShowPromptWindow == 1)
             {
@@ -2631,20 +2639,33 @@ namespace Magnifier
         /// <param name="bConnect"></param>
         private void reSetNotifyIcon(bool bConnect)
         {
+            // The icon shown so far is released once the new one is set.
+            Icon oldIcon = notifyIcon.Icon;
             if (bConnect)
             {
                 // Windows Forms throws when NotifyIcon.Text is longer than 63 characters.
                 // TrayTipText, TrayPenConnect and TrayPenDisConnect must stay within that.
                 notifyIcon.Text = (string)System.Windows.Application.Current.FindResource("TrayPenConnect");
 
-                // A new Icon is built from the embedded pack resource on every call.
-                notifyIcon.Icon = new Icon(System.Windows.Application.GetResourceStream(new Uri("pack://application:,,,/Image/智能笔启动图标1.ico")).Stream);
+                // A new Icon is built from the embedded pack resource on every call. Icon copies
+                // the stream's bytes, so the stream is closed straight after.
+                using (Stream stream = System.Windows.Application.GetResourceStream(new Uri("pack://application:,,,/Image/智能笔启动图标1.ico")).Stream)
+                {
+                    notifyIcon.Icon = new Icon(stream);
+                }
             }
             else
             {
                 notifyIcon.Text = (string)System.Windows.Application.Current.FindResource("TrayPenDisConnect");
 
-                notifyIcon.Icon = new Icon(System.Windows.Application.GetResourceStream(new Uri("pack://application:,,,/Image/智能笔启动图标2.ico")).Stream);
+                using (Stream stream = System.Windows.Application.GetResourceStream(new Uri("pack://application:,,,/Image/智能笔启动图标2.ico")).Stream)
+                {
+                    notifyIcon.Icon = new Icon(stream);
+                }
+            }
+            if (oldIcon != null)
+            {
+                oldIcon.Dispose();
             }
         }
         private void RS_OpenWhiteBoard()
