@@ -17,14 +17,11 @@ namespace Magnifier
     {
         /// <summary>
         /// Read once at construction. SM_CXSCREEN/SM_CYSCREEN give the primary monitor size.
-        /// SM_X/YVIRTUALSCREEN give the virtual-screen top-left. SM_CX/CYFULLSCREEN give a
-        /// full-screen client area on the primary monitor. The window covers the primary monitor,
-        /// whose top-left is always (0, 0).
+        /// SM_CX/CYFULLSCREEN give a full-screen client area on the primary monitor. The window
+        /// covers the primary monitor, whose top-left is always (0, 0).
         /// </summary>
         int srcw = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CXSCREEN);
         int srch = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CYSCREEN);
-        int ox = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_XVIRTUALSCREEN);
-        int oy = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_YVIRTUALSCREEN);
         int msrcw = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CXFULLSCREEN);
         int msrch = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CYFULLSCREEN);
 

@@ -19,8 +19,6 @@ namespace Magnifier
         /// </summary>
         int srcw = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CXSCREEN);
         int srch = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CYSCREEN);
-        int ox = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_XVIRTUALSCREEN);
-        int oy = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_YVIRTUALSCREEN);
         int msrcw = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CXFULLSCREEN);
         int msrch = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CYFULLSCREEN);
 
