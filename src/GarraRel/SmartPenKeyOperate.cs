@@ -69,16 +69,16 @@ namespace GarraRel
         public SmartPenSetting FoSmartPenSetting;
 
         //获取屏幕参数
-        int srcw = WpfApp1.Win32Api.GetSystemMetrics(78);// 屏幕宽度
-        int srch = WpfApp1.Win32Api.GetSystemMetrics(79);// 屏幕高度
+        int srcw = WpfApp1.Win32Api.GetSystemMetrics(WpfApp1.Win32Api.SM_CXVIRTUALSCREEN);// 屏幕宽度
+        int srch = WpfApp1.Win32Api.GetSystemMetrics(WpfApp1.Win32Api.SM_CYVIRTUALSCREEN);// 屏幕高度
         /// <summary>
-        /// Metrics 78 and 79 above are the virtual screen width and height, and 76 and 77 are its
-        /// top-left corner. Together they span all monitors, and the corner is negative when a
-        /// monitor sits left of or above the primary.
+        /// The virtual screen's width and height above, and its top-left corner below. Together
+        /// they span all monitors, and the corner is negative when a monitor sits left of or above
+        /// the primary.
         /// </summary>
-        int ox = WpfApp1.Win32Api.GetSystemMetrics(76);// 虚拟屏幕左上角横坐标
-        int oy = WpfApp1.Win32Api.GetSystemMetrics(77);// 虚拟屏幕左上角纵坐标
-        int msrch = WpfApp1.Win32Api.GetSystemMetrics(1);// 屏幕高度
+        int ox = WpfApp1.Win32Api.GetSystemMetrics(WpfApp1.Win32Api.SM_XVIRTUALSCREEN);// 虚拟屏幕左上角横坐标
+        int oy = WpfApp1.Win32Api.GetSystemMetrics(WpfApp1.Win32Api.SM_YVIRTUALSCREEN);// 虚拟屏幕左上角纵坐标
+        int msrch = WpfApp1.Win32Api.GetSystemMetrics(WpfApp1.Win32Api.SystemMetrics.SM_CYSCREEN);// 屏幕高度
         public string m_strDosktopPath;
 
         //工具使用
@@ -840,9 +840,8 @@ namespace GarraRel
             var matrixY = dpiY / 96.0f;
             var matrixX = dpiX / 96.0f;
 
-            // -1 is HWND_TOPMOST and flags 3 are SWP_NOSIZE | SWP_NOMOVE, so only the z-order
-            // changes here; MoveWindow sets the bounds next.
-            Win32Api.SetWindowPos(m_hWnd, -1, 0, 0, 0, 0, 3);
+            // Only the z-order changes here; MoveWindow sets the bounds next.
+            Win32Api.SetWindowPos(m_hWnd, Win32Api.HWND_TOPMOST, 0, 0, 0, 0, Win32Api.SWP_NOSIZE | Win32Api.SWP_NOMOVE);
             // Covers the whole virtual screen. For example, with a 1920x1080 monitor left of a
             // 1920x1080 primary, ox = -1920, oy = 0, srcw = 3840 and srch = 1080.
             Win32Api.MoveWindow(m_hWnd, ox, oy, srcw, srch, true);
@@ -1204,7 +1203,7 @@ namespace GarraRel
                 // Press 'ESC' key
                 inputs[0] = new INPUT();
                 inputs[0].type = INPUT_KEYBOARD;
-                inputs[0].union.keyboardInput.wVk = 0x1B; // virtual-key code for 'ESC'
+                inputs[0].union.keyboardInput.wVk = Win32Api.K_Escape; // virtual-key code for 'ESC'
                 inputs[0].union.keyboardInput.wScan = 0; // hardware scan code for key
                 inputs[0].union.keyboardInput.dwFlags = KEYEVENTF_KEYDOWN;
                 inputs[0].union.keyboardInput.time = 0;
@@ -1213,7 +1212,7 @@ namespace GarraRel
                 // Release 'ESC' key
                 inputs[1] = new INPUT();
                 inputs[1].type = INPUT_KEYBOARD;
-                inputs[1].union.keyboardInput.wVk = 0x1B; // virtual-key code for 'ESC'
+                inputs[1].union.keyboardInput.wVk = Win32Api.K_Escape; // virtual-key code for 'ESC'
                 inputs[1].union.keyboardInput.wScan = 0; // hardware scan code for key
                 inputs[1].union.keyboardInput.dwFlags = KEYEVENTF_KEYUP;
                 inputs[1].union.keyboardInput.time = 0;

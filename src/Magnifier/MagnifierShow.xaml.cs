@@ -59,12 +59,12 @@ public void SetBkBitmap(object btbk)
         //得到图片
         public System.Drawing.Bitmap getMag(int x, int y)
         {
-            int CurTransDpiX = Win32Api.GetSystemMetrics(76);
-            int CurTransDpiY = Win32Api.GetSystemMetrics(77);
+            int ox = Win32Api.GetSystemMetrics(Win32Api.SM_XVIRTUALSCREEN);
+            int oy = Win32Api.GetSystemMetrics(Win32Api.SM_YVIRTUALSCREEN);
 
             System.Drawing.Rectangle dest = new System.Drawing.Rectangle() { X = 0, Y = 0, Width = btOrgin.Width, Height = btOrgin.Height };//（0，0）（btOrgin宽，高）
             //实现图片的截取问题
-            gpOrgin.DrawImage(bitbk, dest, x - CurTransDpiX, y - CurTransDpiY, this.btOrgin.Width, this.btOrgin.Height, System.Drawing.GraphicsUnit.Pixel);//1：放大位置左角的窗体位置2：放大位置3：要放多大4：那个坐标系的原始图片
+            gpOrgin.DrawImage(bitbk, dest, x - ox, y - oy, this.btOrgin.Width, this.btOrgin.Height, System.Drawing.GraphicsUnit.Pixel);//1：放大位置左角的窗体位置2：放大位置3：要放多大4：那个坐标系的原始图片
             // Stretches the mySize/mul source up to mySize, e.g. 100x100 to 200x200 when mul is 2.
             gpMag.DrawImage(btOrgin, 0, 0, btMag.Width, btMag.Height);
             // The same btMag instance is returned each call and overwritten by the next one.

@@ -8,13 +8,13 @@ namespace Magnifier
     /// </summary>
     public partial class PromptWindow : Window
     {
-        int srcw = WpfApp1.Win32Api.GetSystemMetrics(78);
-        int srch = WpfApp1.Win32Api.GetSystemMetrics(79);
-        int ox = WpfApp1.Win32Api.GetSystemMetrics(76);
-        int oy = WpfApp1.Win32Api.GetSystemMetrics(77);
+        int srcw = WpfApp1.Win32Api.GetSystemMetrics(WpfApp1.Win32Api.SM_CXVIRTUALSCREEN);
+        int srch = WpfApp1.Win32Api.GetSystemMetrics(WpfApp1.Win32Api.SM_CYVIRTUALSCREEN);
+        int ox = WpfApp1.Win32Api.GetSystemMetrics(WpfApp1.Win32Api.SM_XVIRTUALSCREEN);
+        int oy = WpfApp1.Win32Api.GetSystemMetrics(WpfApp1.Win32Api.SM_YVIRTUALSCREEN);
 
-        int msrcw = WpfApp1.Win32Api.GetSystemMetrics(0);
-        int msrch = WpfApp1.Win32Api.GetSystemMetrics(1);
+        int msrcw = WpfApp1.Win32Api.GetSystemMetrics(WpfApp1.Win32Api.SystemMetrics.SM_CXSCREEN);
+        int msrch = WpfApp1.Win32Api.GetSystemMetrics(WpfApp1.Win32Api.SystemMetrics.SM_CYSCREEN);
 
         public int m_iTick = 0;
         public string strshow = "Prompt";

@@ -87,9 +87,8 @@ namespace Magnifier
             float m_dpiScaleX = dpiX / 96.0f;
             float m_dpiScaleY = dpi / 96.0f;
 
-            // -1 is HWND_TOPMOST and flags 3 are SWP_NOSIZE|SWP_NOMOVE, so this only reasserts the
-            // topmost z-order.
-            Win32Api.SetWindowPos(m_hWnd, new IntPtr(-1), 0, 0, 0, 0, 3);
+            // This only reasserts the topmost z-order.
+            Win32Api.SetWindowPos(m_hWnd, Win32Api.HWND_TOPMOST, 0, 0, 0, 0, Win32Api.SWP_NOSIZE | Win32Api.SWP_NOMOVE);
 
             this.inkCanv.Width = srcw;
             this.inkCanv.Height = srch;

@@ -66,7 +66,7 @@ namespace Magnifier
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             // Reasserts topmost without moving or sizing, then moves and sizes the window.
-            Win32Api.SetWindowPos(m_hWnd, new IntPtr(-1), 0, 0, 0, 0, 3);
+            Win32Api.SetWindowPos(m_hWnd, Win32Api.HWND_TOPMOST, 0, 0, 0, 0, Win32Api.SWP_NOSIZE | Win32Api.SWP_NOMOVE);
             Win32Api.MoveWindow(m_hWnd, 0, 0, srcw, srch, true);
 
             System.Reflection.PropertyInfo pDpiX = typeof(System.Windows.SystemParameters).GetProperty("DpiX", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);

@@ -30,8 +30,8 @@ namespace Magnifier
         private int srch = Win32Api.GetSystemMetrics(Win32Api.SM_CYVIRTUALSCREEN);
         private int ox = Win32Api.GetSystemMetrics(Win32Api.SM_XVIRTUALSCREEN);
         private int oy = Win32Api.GetSystemMetrics(Win32Api.SM_YVIRTUALSCREEN);
-        private int msrcw = Win32Api.GetSystemMetrics(0);
-        private int msrch = Win32Api.GetSystemMetrics(1);
+        private int msrcw = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CXSCREEN);
+        private int msrch = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CYSCREEN);
 
         public SportLightSetting()
         {

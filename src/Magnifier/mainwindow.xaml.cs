@@ -63,16 +63,16 @@ namespace Magnifier
         /// Virtual-screen size and origin in physical pixels, covering all monitors. ox/oy are
         /// negative when a monitor lies left of or above the primary. Read once at construction.
         /// </summary>
-        private int srcw = Win32Api.GetSystemMetrics(78);
-        private int srch = Win32Api.GetSystemMetrics(79);
-        private int ox = Win32Api.GetSystemMetrics(76);
-        private int oy = Win32Api.GetSystemMetrics(77);
+        private int srcw = Win32Api.GetSystemMetrics(Win32Api.SM_CXVIRTUALSCREEN);
+        private int srch = Win32Api.GetSystemMetrics(Win32Api.SM_CYVIRTUALSCREEN);
+        private int ox = Win32Api.GetSystemMetrics(Win32Api.SM_XVIRTUALSCREEN);
+        private int oy = Win32Api.GetSystemMetrics(Win32Api.SM_YVIRTUALSCREEN);
 
         /// <summary>
         /// Primary-screen size, used for mouse_event scaling and tool sizes.
         /// </summary>
-        private int msrcw = Win32Api.GetSystemMetrics(0);
-        private int msrch = Win32Api.GetSystemMetrics(1);
+        private int msrcw = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CXSCREEN);
+        private int msrch = Win32Api.GetSystemMetrics(Win32Api.SystemMetrics.SM_CYSCREEN);
 
         /// <summary>
         /// Physical-to-WPF scale, set in Window_Loaded from the system DPI and 1 before then.
@@ -1803,13 +1803,13 @@ namespace Magnifier
                     }
                 case Win32Api.SwitchNewKeyFunction.Play:
                     {
-                        // m_bPlayPPT tracks only presses made here: it alternates Shift+F5 and key
-                        // 27. Leaving the show another way does not reset it.
+                        // m_bPlayPPT tracks only presses made here: it alternates Shift+F5 and
+                        // Escape. Leaving the show another way does not reset it.
                         if (m_bPlayPPT)
                         {
                             m_bPlayPPT = false;
                             DispatcherTimer dispatcherTimer = new DispatcherTimer();
-                            m_iUseKeyDownUp = 27;
+                            m_iUseKeyDownUp = Win32Api.K_Escape;
                             dispatcherTimer.Tick += new EventHandler(dispatcherTimer_UseKeyDownUp);
                             dispatcherTimer.Interval = new TimeSpan(0, 0, 0, 0, 800);
                             dispatcherTimer.Start();
