@@ -57,7 +57,7 @@ namespace GarraRel
 
         protected override void DefWndProc(ref Message m)
         {
-            if ((int)m.Msg == WM_COPYDATA)
+            if (m.Msg == WM_COPYDATA)
             {
                 // The sender's data is only valid while this message is handled, so it is
                 // marshalled into a string here.

@@ -909,7 +909,7 @@ namespace GarraRel
         private void SaveImgToFilePath()
         {
             System.Diagnostics.Debug.WriteLine("SaveImgToFilePath: 1");
-            string dateImg = string.Format("{0:D4}{1:D2}{2:D2}", int.Parse(System.DateTime.Now.Year.ToString()), int.Parse(System.DateTime.Now.Month.ToString()), int.Parse(System.DateTime.Now.Day.ToString()));
+            string dateImg = string.Format("{0:D4}{1:D2}{2:D2}", System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
             string fileNmae = m_strDosktopPath + "\\" + dateImg;
             System.Diagnostics.Debug.WriteLine("SaveImgToFilePath: 2");
             // A folder named yyyyMMdd is created on the first shot of each day under
@@ -931,7 +931,7 @@ namespace GarraRel
             System.Diagnostics.Debug.WriteLine("SaveImgToFilePath: 4");
             // The file name is yyyyMMddHHmmss.png, with D2 padding each field to two digits. Two
             // shots in the same second get the same name.
-            string saveFileName = string.Format("{0}\\{1:D4}{2:D2}{3:D2}{4:D2}{5:D2}{6:D2}.png", fileNmae, int.Parse(System.DateTime.Now.Year.ToString()), int.Parse(System.DateTime.Now.Month.ToString()), int.Parse(System.DateTime.Now.Day.ToString()), int.Parse(System.DateTime.Now.Hour.ToString()), int.Parse(System.DateTime.Now.Minute.ToString()), int.Parse(System.DateTime.Now.Second.ToString()));
+            string saveFileName = string.Format("{0}\\{1:D4}{2:D2}{3:D2}{4:D2}{5:D2}{6:D2}.png", fileNmae, System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second);
             System.Diagnostics.Debug.WriteLine("SaveImgToFilePath: 5");
             System.Diagnostics.Debug.WriteLine("SaveImgToFilePath:" + saveFileName);
             bmp.Save(saveFileName);

@@ -111,11 +111,11 @@ namespace Magnifier
             pg = Geometry.Combine(new EllipseGeometry(new System.Windows.Point(relativePoint.X + Border_bk.Width / 2, relativePoint.Y + Border_bk.Height / 2), Border_tmp.Width / 2, Border_tmp.Height / 2), bkPos, GeometryCombineMode.Xor, null);
             {
                 // The slider value is the alpha: 255 is fully black, and 128 is about half dark.
-                System.Windows.Media.Color bkcolor = System.Windows.Media.Color.FromArgb((byte)iTranSlider, (byte)0, (byte)0, (byte)0);
+                System.Windows.Media.Color bkcolor = System.Windows.Media.Color.FromArgb((byte)iTranSlider, 0, 0, 0);
                 Border_bk.Background = new DrawingBrush(new GeometryDrawing(new SolidColorBrush(bkcolor), null, pg));
                 {
                     // An alpha of 1 out of 255 keeps the centre close to fully clear.
-                    System.Windows.Media.Color mincolor = System.Windows.Media.Color.FromArgb((byte)1, (byte)0, (byte)0, (byte)0);
+                    System.Windows.Media.Color mincolor = System.Windows.Media.Color.FromArgb(1, 0, 0, 0);
                     Border_tmp.Background = new SolidColorBrush(mincolor);
                 }
             }

@@ -2093,7 +2093,7 @@ namespace Magnifier
             {
                 Win32Api.PostMessage(Win32Api.FindWindow("TfrmReSent", "EBoard"), 0x7f2, 22, 0);
                 IntPtr fordHand = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                SendCopyMsg("RSV7SmartPenEraser", (IntPtr)fordHand);
+                SendCopyMsg("RSV7SmartPenEraser", fordHand);
             }
         }
         /// <summary>
@@ -2105,7 +2105,7 @@ namespace Magnifier
             {
 
                 IntPtr fordHand = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                SendCopyMsg("RSV7SmartPenEraser", (IntPtr)fordHand);
+                SendCopyMsg("RSV7SmartPenEraser", fordHand);
             }
         }
 
@@ -2266,7 +2266,7 @@ namespace Magnifier
                     else
                     {
                         IntPtr fordHand = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                        SendCopyMsg("RSV7SmartPenPenColor", (IntPtr)fordHand);
+                        SendCopyMsg("RSV7SmartPenPenColor", fordHand);
                     }
                 }
                 else if (RSPenType == 2)//如果是1078隐藏光标后不能切换涂改
@@ -2319,7 +2319,7 @@ namespace Magnifier
                     else
                     {
                         IntPtr fordHand = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                        SendCopyMsg("RSV7SmartPenPenColor", (IntPtr)fordHand);
+                        SendCopyMsg("RSV7SmartPenPenColor", fordHand);
                     }
                 }
             }
@@ -2435,7 +2435,7 @@ namespace Magnifier
                     else
                     {
                         IntPtr fordHand = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                        SendCopyMsg("RSV7SmartPenPenColor", (IntPtr)fordHand);
+                        SendCopyMsg("RSV7SmartPenPenColor", fordHand);
                     }
                 }
             }
@@ -2551,7 +2551,7 @@ namespace Magnifier
         {
             // One folder per day, named yyyyMMdd, under "Pen Captures". D2 pads values, so month 3
             // becomes "03".
-            string sTime = string.Format("{0:D4}{1:D2}{2:D2}", int.Parse(DateTime.Now.Year.ToString()), int.Parse(DateTime.Now.Month.ToString()), int.Parse(DateTime.Now.Day.ToString()));
+            string sTime = string.Format("{0:D4}{1:D2}{2:D2}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
             string strFilePath = m_strDosktopPath + "\\" + sTime;
 
             if (!Directory.Exists(strFilePath))
@@ -2569,7 +2569,7 @@ namespace Magnifier
 
             // File name is yyyyMMddHHmmss.png. A second capture in the same second gets the same
             // name and replaces the first.
-            string imgName = String.Format("{0}\\{1:D4}{2:D2}{3:D2}{4:D2}{5:D2}{6:D2}.png", strFilePath, int.Parse(DateTime.Now.Year.ToString()), int.Parse(DateTime.Now.Month.ToString()), int.Parse(DateTime.Now.Day.ToString()), int.Parse(DateTime.Now.Hour.ToString()), int.Parse(DateTime.Now.Minute.ToString()), int.Parse(DateTime.Now.Second.ToString()));
+            string imgName = String.Format("{0}\\{1:D4}{2:D2}{3:D2}{4:D2}{5:D2}{6:D2}.png", strFilePath, DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
             bitmap.Save(imgName);
             g.Dispose();
             bitmap.Dispose();

@@ -120,7 +120,7 @@ namespace GarraRel.NewSetting
             {
                 if (receivedData.IndexOf("GarraRelFile") >= 0)
                 {
-                    string data = receivedData.Split('@').ToList()[1].ToString();
+                    string data = receivedData.Split('@')[1];
                     // d is null until btnLink has been clicked, or may already be closed; either
                     // failure is swallowed so the link can still be stored.
                     try
@@ -465,8 +465,8 @@ namespace GarraRel.NewSetting
                 //读取文件
                 IniParser.Model.IniData oldData = parser.ReadFile(Magnifier.App.PublicValue.FsAppPath + "Update.ini");
                 //获取相应sections中keys的值
-                oldTime = Convert.ToString(oldData["Version"]["updatetime"]);
-                FsUpdateini = Convert.ToString(oldData["UpdatePath"]["UpdateINI"]);
+                oldTime = oldData["Version"]["updatetime"];
+                FsUpdateini = oldData["UpdatePath"]["UpdateINI"];
                 // If parsing fails, oldDatetime keeps DateTime.MinValue. Any parseable remote time
                 // then counts as newer and starts the updater.
                 if (DateTime.TryParse(oldTime, out oldDatetime)==true)
@@ -508,10 +508,10 @@ namespace GarraRel.NewSetting
                     //读取文件
                     IniParser.Model.IniData data = parser.ReadFile(FsDownPath + "Update.ini");
                     //获取相应sections中keys的值
-                    string sNewVersion = Convert.ToString(data["Version"]["version"]);
+                    string sNewVersion = data["Version"]["version"];
                     //提取.ini文件中的更新时间
                     DateTime newControlTime;                  
-                    if (DateTime.TryParse(Convert.ToString(data["Version"]["updatetime"]), out newControlTime) == true)
+                    if (DateTime.TryParse(data["Version"]["updatetime"], out newControlTime) == true)
                     {
                         // Only a strictly newer remote time launches the updater; an equal or
                         // older time marks the app as current.
