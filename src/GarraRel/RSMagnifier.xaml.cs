@@ -54,10 +54,9 @@ namespace GarraRel
             graphicsFoZoomedBitmap.DrawImage(FoScreenBmp, new Rectangle(0, 0, FiSizeW * 2, FiSizeW * 2), oRect, System.Drawing.GraphicsUnit.Pixel);
 
             //3.显示图像渲染
-            IntPtr hImage = System.IntPtr.Zero;
             // The image comes from the single capture taken in InitTool, so the lens shows the
             // screen as it was then, not live content.
-            hImage = FoZoomedBitmap.GetHbitmap();
+            IntPtr hImage = FoZoomedBitmap.GetHbitmap();
             imgsource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
                                 hImage,
                                 System.IntPtr.Zero,

@@ -830,23 +830,11 @@ namespace GarraRel
             {
                 SetOrgCursor();
             }
-            // Dpi and DpiX are non-public static members of SystemParameters, reached by
-            // reflection. If either is absent, GetProperty returns null and the calls below throw.
-            // Scale is dpi / 96, so 96 gives 1.0 and 144 gives 1.5.
-            PropertyInfo dpiYProperty = typeof(SystemParameters).GetProperty("Dpi", BindingFlags.NonPublic | BindingFlags.Static);
-            PropertyInfo dpiXProperty = typeof(SystemParameters).GetProperty("DpiX", BindingFlags.NonPublic | BindingFlags.Static);
-            int dpiY = (int)dpiYProperty.GetValue(null, null);
-            int dpiX = (int)dpiXProperty.GetValue(null, null);
-            var matrixY = dpiY / 96.0f;
-            var matrixX = dpiX / 96.0f;
-
             // Only the z-order changes here; MoveWindow sets the bounds next.
             Win32Api.SetWindowPos(m_hWnd, Win32Api.HWND_TOPMOST, 0, 0, 0, 0, Win32Api.SWP_NOSIZE | Win32Api.SWP_NOMOVE);
             // Covers the whole virtual screen. For example, with a 1920x1080 monitor left of a
             // 1920x1080 primary, ox = -1920, oy = 0, srcw = 3840 and srch = 1080.
             Win32Api.MoveWindow(m_hWnd, ox, oy, srcw, srch, true);
-            Win32Api.POINT ptCur = new Win32Api.POINT();
-            Win32Api.GetCursorPos(out ptCur);
 
             // Each call moves one step through None, laser pointer, spotlight, magnifier and back
             // to None. The other overlays are hidden before the new one is set up at the cursor

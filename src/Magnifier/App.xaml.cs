@@ -132,7 +132,6 @@ namespace Magnifier
                 System.Environment.Exit(0);
                 return;
             }
-            string SystemLanguage = Thread.CurrentThread.CurrentCulture.Name;
         }
     }
 }

@@ -26,18 +26,6 @@ namespace Magnifier
         public IQPenSetting()
         {
             InitializeComponent();
-            int x = Win32Api.GetSystemMetrics(SystemConst.SM_CXSCREEN);
-            int y = Win32Api.GetSystemMetrics(SystemConst.SM_CYSCREEN);
-            // DpiX and Dpi are non-public static members of SystemParameters, so they are read by
-            // reflection. For example, 120 dpi gives a ratio of 120 / 96 = 1.25.
-            PropertyInfo prop = typeof(SystemParameters).GetProperty("DpiX", BindingFlags.NonPublic | BindingFlags.Static);
-            PropertyInfo prop1 = typeof(SystemParameters).GetProperty("Dpi", BindingFlags.NonPublic | BindingFlags.Static);
-            int dpiX = (int)prop.GetValue(null, null);
-            int dpiY = (int)prop1.GetValue(null, null);
-
-            double scaleRatio = (double)dpiX / 96;
-            double heightRatio = (double)dpiY / 96;
-
              // Keeps the settings window above other windows while it is shown.
              this.Topmost = true;
         }

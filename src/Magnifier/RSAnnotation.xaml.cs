@@ -79,13 +79,10 @@ namespace Magnifier
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             System.Reflection.PropertyInfo pDpiX = typeof(System.Windows.SystemParameters).GetProperty("DpiX", BindingFlags.NonPublic | BindingFlags.Static);
-            System.Reflection.PropertyInfo pDpi = typeof(System.Windows.SystemParameters).GetProperty("Dpi", BindingFlags.NonPublic | BindingFlags.Static);
             int dpiX = (int)pDpiX.GetValue(null, null);
-            int dpi = (int)pDpi.GetValue(null, null);
 
             // Scale relative to 96 DPI, so 144 DPI gives 1.5.
             float m_dpiScaleX = dpiX / 96.0f;
-            float m_dpiScaleY = dpi / 96.0f;
 
             // This only reasserts the topmost z-order.
             Win32Api.SetWindowPos(m_hWnd, Win32Api.HWND_TOPMOST, 0, 0, 0, 0, Win32Api.SWP_NOSIZE | Win32Api.SWP_NOMOVE);

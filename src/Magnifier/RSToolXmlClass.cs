@@ -21,7 +21,6 @@ namespace Magnifier
             XDocument Doc = XDocument.Load(AppDomain.CurrentDomain.BaseDirectory + "\\IQPenSetting.xml");
             XElement Root = Doc.Root;
   
-            XAttribute Attr = Root.Attribute("Mode");
             SettingData.ifShowPromptWindow = Int32.Parse(Root.Attribute("ShowPrompt").Value);
             SettingData.ifusingToolShowCursor = Int32.Parse(Root.Attribute("ShowCursor").Value);
             SettingData.ifirstRun = Int32.Parse(Root.Attribute("FirstRun").Value);
@@ -38,8 +37,6 @@ namespace Magnifier
         /// </summary>
         public static void RSXmlWrite()
         {
-            XDocument doc = new XDocument();
-
             XElement root = new XElement("PenSetting");
             root.SetAttributeValue("ShowPrompt", SettingData.ifShowPromptWindow);
             root.SetAttributeValue("ShowCursor", SettingData.ifusingToolShowCursor);

@@ -421,15 +421,3 @@ namespace WpfApp1
         #endregion
     }
 }
-
-namespace Magnifier
-{
-    /// <summary>
-    /// GetSystemMetrics indices of the primary screen's size.
-    /// </summary>
-    public static class SystemConst
-    {
-        public const int SM_CXSCREEN = 0;
-        public const int SM_CYSCREEN = 1;
-    }
-}

@@ -641,12 +641,6 @@ namespace Magnifier
         }
         public void SetimgBk()
         {
-            // 获取系统dpi信息
-            PropertyInfo pDpiX = typeof(SystemParameters).GetProperty("DpiX", BindingFlags.NonPublic | BindingFlags.Static);
-            PropertyInfo pDpi = typeof(SystemParameters).GetProperty("Dpi", BindingFlags.NonPublic | BindingFlags.Static);
-            int dpiX = (int)pDpiX.GetValue(null, null);
-            int dpi = (int)pDpi.GetValue(null, null);
-
             // btbk and gpbk are replaced on every call.
             btbk = new Bitmap(srcw, srch);
             gpbk = Graphics.FromImage(btbk);
@@ -1546,7 +1540,6 @@ namespace Magnifier
             // Keeps the circle no larger than the screen height in WPF units.
             if (((int)Border_Show.Width / 2) > (srch / dpiScaleY / 2))
             {
-                int wh = (int)(srch / dpiScaleY / 2);
                 Border_Show.Height = srch / dpiScaleY;
                 Border_Show.Width = srch / dpiScaleY;
             }

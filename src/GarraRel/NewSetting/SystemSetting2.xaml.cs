@@ -507,8 +507,6 @@ namespace GarraRel.NewSetting
                     IniParser.FileIniDataParser parser = new IniParser.FileIniDataParser();
                     //读取文件
                     IniParser.Model.IniData data = parser.ReadFile(FsDownPath + "Update.ini");
-                    //获取相应sections中keys的值
-                    string sNewVersion = data["Version"]["version"];
                     //提取.ini文件中的更新时间
                     DateTime newControlTime;                  
                     if (DateTime.TryParse(data["Version"]["updatetime"], out newControlTime) == true)
