@@ -150,13 +150,13 @@ namespace GarraRel
                 }
                 else if (CheckJSMSoftTopmost())
                 {
-                    IntPtr atherHandle = WpfApp1.Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                    SendCopyMsg("RSV7SmartPenPenColor", atherHandle);
+                    IntPtr otherHandle = WpfApp1.Win32Api.FindWindow(null, "SendReceiveCopyMsg");
+                    SendCopyMsg("RSV7SmartPenPenColor", otherHandle);
                 }
                 else if (CheckIQClassOneSoftTopmost())
                 {
-                    IntPtr atherHandle = WpfApp1.Win32Api.FindWindow(null, "KMS20SendReceiveCopyMsg");
-                    SendCopyMsg("RSV7SmartPenPenColor", atherHandle);
+                    IntPtr otherHandle = WpfApp1.Win32Api.FindWindow(null, "KMS20SendReceiveCopyMsg");
+                    SendCopyMsg("RSV7SmartPenPenColor", otherHandle);
                 }
             }
             else
@@ -339,13 +339,13 @@ namespace GarraRel
                 }
                 else if (CheckJSMSoftTopmost())
                 {
-                    IntPtr atherHandle = WpfApp1.Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                    SendCopyMsg("RSV7SmartPenClassMode", atherHandle);
+                    IntPtr otherHandle = WpfApp1.Win32Api.FindWindow(null, "SendReceiveCopyMsg");
+                    SendCopyMsg("RSV7SmartPenClassMode", otherHandle);
                 }
                 else if (CheckIQClassOneSoftTopmost())
                 {
-                    IntPtr atherHandle = WpfApp1.Win32Api.FindWindow(null, "KMS20SendReceiveCopyMsg");
-                    SendCopyMsg("RSV7SmartPenClassMode", atherHandle);
+                    IntPtr otherHandle = WpfApp1.Win32Api.FindWindow(null, "KMS20SendReceiveCopyMsg");
+                    SendCopyMsg("RSV7SmartPenClassMode", otherHandle);
                 }
 
                 // A slideshow counts as running when a POWERPNT process has an English or Chinese
@@ -631,19 +631,19 @@ namespace GarraRel
         private void RSTopLoadEraser()
         {
             Win32Api.PostMessage(Win32Api.FindWindow("TfrmReSent", "EBoard"), 2034, 22, 0);
-            IntPtr atherHandle = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-            SendCopyMsg("RSV7SmartPenEraser", atherHandle);
+            IntPtr otherHandle = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
+            SendCopyMsg("RSV7SmartPenEraser", otherHandle);
         }
         private void RSTopLoadEraserJsm()
         {
-            IntPtr atherHandle = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-            SendCopyMsg("RSV7SmartPenEraser", atherHandle);
+            IntPtr otherHandle = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
+            SendCopyMsg("RSV7SmartPenEraser", otherHandle);
         }
 
         private void RSTopLoadEraserIQClassOne()
         {
-            IntPtr atherHandle = Win32Api.FindWindow(null, "KMS20SendReceiveCopyMsg");
-            SendCopyMsg("RSV7SmartPenEraser", atherHandle);
+            IntPtr otherHandle = Win32Api.FindWindow(null, "KMS20SendReceiveCopyMsg");
+            SendCopyMsg("RSV7SmartPenEraser", otherHandle);
         }
         /// <summary>
         /// The pen-colour command is sent only when RSPenType is 1, and only RS and JSM windows are
@@ -662,8 +662,8 @@ namespace GarraRel
                     }
                     else
                     {
-                        IntPtr atherHandle = WpfApp1.Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                        SendCopyMsg("RSV7SmartPenPenColor", atherHandle);
+                        IntPtr otherHandle = WpfApp1.Win32Api.FindWindow(null, "SendReceiveCopyMsg");
+                        SendCopyMsg("RSV7SmartPenPenColor", otherHandle);
                     }
                 }
             }
@@ -694,8 +694,8 @@ namespace GarraRel
                 }
                 else
                 {
-                    IntPtr atherHandle = WpfApp1.Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                    SendCopyMsg("RSV7SmartPenPenColor", atherHandle);
+                    IntPtr otherHandle = WpfApp1.Win32Api.FindWindow(null, "SendReceiveCopyMsg");
+                    SendCopyMsg("RSV7SmartPenPenColor", otherHandle);
                 }
             }
         }
@@ -898,13 +898,13 @@ namespace GarraRel
         {
             System.Diagnostics.Debug.WriteLine("SaveImgToFilePath: 1");
             string dateImg = string.Format("{0:D4}{1:D2}{2:D2}", System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
-            string fileNmae = m_strDosktopPath + "\\" + dateImg;
+            string folderPath = m_strDosktopPath + "\\" + dateImg;
             System.Diagnostics.Debug.WriteLine("SaveImgToFilePath: 2");
             // A folder named yyyyMMdd is created on the first shot of each day under
             // m_strDosktopPath.
-            if (!Directory.Exists(fileNmae))
+            if (!Directory.Exists(folderPath))
             {
-                Directory.CreateDirectory(fileNmae);
+                Directory.CreateDirectory(folderPath);
             }
 
             System.Diagnostics.Debug.WriteLine("SaveImgToFilePath: 3");
@@ -919,7 +919,7 @@ namespace GarraRel
             System.Diagnostics.Debug.WriteLine("SaveImgToFilePath: 4");
             // The file name is yyyyMMddHHmmss.png, with D2 padding each field to two digits. Two
             // shots in the same second get the same name.
-            string saveFileName = string.Format("{0}\\{1:D4}{2:D2}{3:D2}{4:D2}{5:D2}{6:D2}.png", fileNmae, System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second);
+            string saveFileName = string.Format("{0}\\{1:D4}{2:D2}{3:D2}{4:D2}{5:D2}{6:D2}.png", folderPath, System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second);
             System.Diagnostics.Debug.WriteLine("SaveImgToFilePath: 5");
             System.Diagnostics.Debug.WriteLine("SaveImgToFilePath:" + saveFileName);
             bmp.Save(saveFileName);

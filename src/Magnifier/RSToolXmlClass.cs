@@ -25,10 +25,10 @@ namespace Magnifier
             SettingData.ifusingToolShowCursor = Int32.Parse(Root.Attribute("ShowCursor").Value);
             SettingData.ifirstRun = Int32.Parse(Root.Attribute("FirstRun").Value);
             // Settings sit one level down. Each child of the root (Setting, in files written by
-            // RSXmlWrite) goes to DiGuiNode, which reads that child's own children.
+            // RSXmlWrite) goes to ReadSettingElements, which reads that child's own children.
             foreach (XElement Element in Root.Elements())
             {
-                DiGuiNode(Element );
+                ReadSettingElements(Element );
             }
         }
         /// <summary>
@@ -84,7 +84,7 @@ namespace Magnifier
         /// every call, so each root child rewrites both colours, and a child with no colour entries
         /// sets them to white.
         /// </summary>
-        private static void DiGuiNode(XElement xroot)
+        private static void ReadSettingElements(XElement xroot)
         {
             byte R = 255;
             byte G = 255;

@@ -2085,8 +2085,8 @@ namespace Magnifier
             if (RSPenType == 1)
             {
                 Win32Api.PostMessage(Win32Api.FindWindow("TfrmReSent", "EBoard"), 0x7f2, 22, 0);
-                IntPtr fordHand = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                SendCopyMsg("RSV7SmartPenEraser", fordHand);
+                IntPtr hwindow = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
+                SendCopyMsg("RSV7SmartPenEraser", hwindow);
             }
         }
         /// <summary>
@@ -2097,8 +2097,8 @@ namespace Magnifier
             if (RSPenType == 1)
             {
 
-                IntPtr fordHand = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                SendCopyMsg("RSV7SmartPenEraser", fordHand);
+                IntPtr hwindow = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
+                SendCopyMsg("RSV7SmartPenEraser", hwindow);
             }
         }
 
@@ -2258,18 +2258,18 @@ namespace Magnifier
                     }
                     else
                     {
-                        IntPtr fordHand = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                        SendCopyMsg("RSV7SmartPenPenColor", fordHand);
+                        IntPtr hwindow = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
+                        SendCopyMsg("RSV7SmartPenPenColor", hwindow);
                     }
                 }
                 else if (RSPenType == 2)//如果是1078隐藏光标后不能切换涂改
                 {
-                    IntPtr fordHand = Win32Api.FindWindow("TfrmReSent", "EBoard");
+                    IntPtr hwindow = Win32Api.FindWindow("TfrmReSent", "EBoard");
                     // Increments first, then indexes, and resets to -1 after index 2. Starting
                     // from 0 the posted indices run 1, 2, 0, 1, 2, 0, so _1078softMessage needs at
                     // least three entries.
                     Cur_1078SwitchPenColorAndEraser++;
-                    Win32Api.PostMessage(fordHand, 0x7f2, Win32Api._1078softMessage[Cur_1078SwitchPenColorAndEraser], 0);
+                    Win32Api.PostMessage(hwindow, 0x7f2, Win32Api._1078softMessage[Cur_1078SwitchPenColorAndEraser], 0);
                     if (Cur_1078SwitchPenColorAndEraser == 2)
                     {
                         Cur_1078SwitchPenColorAndEraser = -1;
@@ -2311,8 +2311,8 @@ namespace Magnifier
                     }
                     else
                     {
-                        IntPtr fordHand = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                        SendCopyMsg("RSV7SmartPenPenColor", fordHand);
+                        IntPtr hwindow = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
+                        SendCopyMsg("RSV7SmartPenPenColor", hwindow);
                     }
                 }
             }
@@ -2427,8 +2427,8 @@ namespace Magnifier
                     }
                     else
                     {
-                        IntPtr fordHand = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
-                        SendCopyMsg("RSV7SmartPenPenColor", fordHand);
+                        IntPtr hwindow = Win32Api.FindWindow(null, "SendReceiveCopyMsg");
+                        SendCopyMsg("RSV7SmartPenPenColor", hwindow);
                     }
                 }
             }
@@ -2500,11 +2500,11 @@ namespace Magnifier
         {
             // WTSQueryUserToken succeeds only for callers holding the TCB privilege, such as
             // services under LocalSystem. Otherwise the else branch uses the caller's own desktop.
-            Int32 DlError = Win32Api.WTSGetActiveConsoleSessionId();
+            Int32 sessionId = Win32Api.WTSGetActiveConsoleSessionId();
             IntPtr UserToken = IntPtr.Zero;
 
             StringBuilder sbPath = new StringBuilder(255);
-            if (Win32Api.WTSQueryUserToken(DlError, out UserToken) == true)
+            if (Win32Api.WTSQueryUserToken(sessionId, out UserToken) == true)
             {
                 // If the token is obtained but impersonation fails, neither branch sets
                 // m_strDosktopPath.
@@ -2663,8 +2663,8 @@ namespace Magnifier
         }
         private void RS_OpenWhiteBoard()
         {
-            IntPtr fordHand = Win32Api.FindWindow("TfrmReSent", "EBoard");
-            Win32Api.PostMessage(fordHand, 0x07f2, 33, 0);
+            IntPtr hwindow = Win32Api.FindWindow("TfrmReSent", "EBoard");
+            Win32Api.PostMessage(hwindow, 0x07f2, 33, 0);
         }
     }
 }

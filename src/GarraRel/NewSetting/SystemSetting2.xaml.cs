@@ -22,7 +22,7 @@ namespace GarraRel.NewSetting
         UdpClient udpClient;
         const int udpPort = 38901;
         
-        public RSLinkFileSelectHide d;
+        public RSLinkFileSelectHide FoLinkFileSelect;
 
         /// <summary>
         /// 获取string资源
@@ -121,11 +121,11 @@ namespace GarraRel.NewSetting
                 if (receivedData.IndexOf("GarraRelFile") >= 0)
                 {
                     string data = receivedData.Split('@')[1];
-                    // d is null until btnLink has been clicked, or may already be closed; either
-                    // failure is swallowed so the link can still be stored.
+                    // FoLinkFileSelect is null until btnLink has been clicked, or may already be
+                    // closed; either failure is swallowed so the link can still be stored.
                     try
                     {
-                        d.Close();
+                        FoLinkFileSelect.Close();
                     }
                     catch (Exception)
                     {
@@ -306,8 +306,8 @@ namespace GarraRel.NewSetting
         {
             // Kept in a field so ReceiveCallback can close the picker once the chosen path arrives
             // over UDP.
-            d = new RSLinkFileSelectHide();
-            d.ShowDialog();
+            FoLinkFileSelect = new RSLinkFileSelectHide();
+            FoLinkFileSelect.ShowDialog();
         }
 
         private void btnCommonSet_Click(object sender, RoutedEventArgs e)
