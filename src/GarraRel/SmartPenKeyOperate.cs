@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Threading;
 using System.Windows;
 using System.Diagnostics;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.IO;
 using System.Net.Sockets;
